@@ -143,7 +143,7 @@ public static class Scenes
         float pitch = (540 - player.localEulerAngles.x) % 360 - 180;
         var sounds = Engine.All<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name).DefaultIfEmpty("none");
         var line = $"{current} | at ({at.x:0.0}, {at.y:0.0}, {at.z:0.0}) heading {player.localEulerAngles.y:0} pitch {pitch:0} | cash {control.numCash.text} delivered {control.numPizza.text}{(control.money.isPlaying ? " (money falls)" : "")}"
-            + $" | boxes left {control.pizzasLeft.Count} right {control.pizzasright.Count} | drunks {Find<DrunkAssSpawner>().listObject.Count}"
+            + $" | boxes left {control.pizzasLeft.Count} right {control.pizzasright.Count} | drunks {control.drunkAssSpawner.listObject.Count}"
             + $" | pile {Find<Highlight>().renderer.material.name} | sound {string.Join(", ", sounds)} | light {Show(Find<Light>().color)}";
         if (!shadowShown)
         {
