@@ -12,10 +12,10 @@ public class TextColourRotate : MonoBehaviour
     void Start()
     {
         text = GetComponent<Text>();
-        StartCoroutine(ChangeLight());
+        StartCoroutine(ChangeColour());
     }
 
-    private IEnumerator ChangeLight()
+    private IEnumerator ChangeColour()
     {
         Color start = text.color;
         Color.RGBToHSV(start, out float h, out float s, out float v);
@@ -30,6 +30,6 @@ public class TextColourRotate : MonoBehaviour
             text.color = Color.Lerp(start, end, time / maxTime);
         }
         text.color = end;
-        StartCoroutine(ChangeLight());
+        StartCoroutine(ChangeColour());
     }
 }
